@@ -1,0 +1,5 @@
+namespace NORVAVAN.NetSDK {
+   internal enum LogWarnLevel {
+      DEBUG
+   };
+}
