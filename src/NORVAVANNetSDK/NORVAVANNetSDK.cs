@@ -771,19 +771,19 @@ namespace NORVAVAN.NetSDK {
       [DataContract]
       public class PeriPTZSerialPort {
          [DataMember(Name = "baudrate" , IsRequired = true)]
-         private int BaudRate;
+         public int BaudRate;
          [DataMember(Name = "command-gap" , IsRequired = true)]
-         private int CommandGap;
+         public int CommandGap;
          [DataMember(Name = "csize" , IsRequired = true)]
-         private int CSize;
+         public int CSize;
          [DataMember(Name = "modbus-address" , IsRequired = true)]
-         private int ModbusAddress;
+         public int ModbusAddress;
          [DataMember(Name = "modbus-slave" , IsRequired = true)]
-         private bool ModbusSlave;
+         public bool ModbusSlave;
          [DataMember(Name = "parity" , IsRequired = true)]
-         private string Parity;
+         public string Parity;
          [DataMember(Name = "stopbit" , IsRequired = true)]
-         private string StopBit;
+         public string StopBit;
       }
 
       [DataContract]

@@ -391,10 +391,17 @@ namespace NORVAVAN.NetSDK.Tests {
          Assert.Equal(new[] {9600, 19200}, baudRates);
          Assert.Equal(new[] {"1", "2"}, stopBits);
          Assert.Equal(new[] {"none", "even"}, parities);
+         Assert.Equal(19200, serialPort.BaudRate);
+         Assert.True(serialPort.ModbusSlave);
 
          camera.State.Clear();
          Assert.Equal(OK, PutPeriPTZSerialPort(server, user, password, serialPort));
          Assert.Equal(port, Text("/peri/serial-port"));
+         serialPort.BaudRate = 9600;
+         serialPort.Parity = "none";
+         Assert.Equal(OK, PutPeriPTZSerialPort(server, user, password, serialPort));
+         Assert.Equal(9600, Stored("/peri/serial-port").GetProperty("baudrate").GetInt32());
+         Assert.Equal("none", Stored("/peri/serial-port").GetProperty("parity").GetString());
       }
 
       // Job 22.
