@@ -82,7 +82,7 @@ namespace NORVAVAN.NetSDK {
       private const string URL_STREAM_VIDEO_SUB        = "http://{0}/stream/video/sub";
 
       private const string URL_ISP_INSTRUMENT_JCONFIG  = "http://{0}/isp/instrument/jconfig";
-      private const string URL_ISP_T_MONTION_VALUES    = "http://{0}/isp/t-motion/values";
+      private const string URL_ISP_T_MOTION_VALUES     = "http://{0}/isp/t-motion/values";
       private const string URL_ISP_INSTRUMENT_T        = "http://{0}/isp/instrument/t?x={1}&y={2}";
       private const string URL_ISP_INSTRUMENT_MAX_POINT_NUM   = "http://{0}/isp/instrument/max-point-num";
       private const string URL_ISP_INSTRUMENT_MAX_REGION_NUM  = "http://{0}/isp/instrument/max-region-num";
@@ -1130,7 +1130,7 @@ namespace NORVAVAN.NetSDK {
       }
 
       public static int GetISPTMonitonValues(string server, string username, string password, out ISPTMotionValues value) {
-         return Get(string.Format(URL_ISP_T_MONTION_VALUES, server), username, password, out value);
+         return Get(string.Format(URL_ISP_T_MOTION_VALUES, server), username, password, out value);
       }
 
       public static int GetISPInstrumentJconfig(string server, string username, string password, out ISPInstrumentJconfig value) {
