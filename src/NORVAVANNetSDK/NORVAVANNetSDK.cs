@@ -1536,6 +1536,17 @@ namespace NORVAVAN.NetSDK {
          }
       }
 
+      // A model with no required member would also read a {"sc": N} body, so that body is told apart first.
+      private static bool IsStatusCode(MemoryStream memStream) {
+         try {
+            memStream.Position = 0;
+            NORVAVANJsonTextSerializer<StatusCode>.Deserialize(memStream);
+            return true;
+         } catch {
+            return false;
+         }
+      }
+
       private static int Get<T>(string url, string username, string password, out T value) {
          value = default(T);
          HttpWebRequest httpWebRequest = null;
@@ -1568,6 +1579,9 @@ namespace NORVAVAN.NetSDK {
                      return OK;
                   }
                   try {
+                     if (IsStatusCode(memStream)) {
+                        throw new SerializationException("The body is a status code.");
+                     }
                      memStream.Position = 0;
                      value = NORVAVANJsonTextSerializer<T>.Deserialize(memStream);
                      return OK;

@@ -132,6 +132,8 @@ namespace NORVAVAN.NetSDK.Tests {
          Assert.Equal("192.0.2.10", eth0.IP);
          Assert.Equal(new[] {"192.0.2.254"}, eth0.Gateway);
          Assert.Equal("255.255.255.0", eth0.Netmask);
+         Set("/admin/ifaces/eth0", "{\"sc\": 503}");
+         Assert.Equal(503, GetAdminIFacesEth0(server, user, password, out eth0));
       }
 
       // Job 5.
